@@ -236,6 +236,7 @@ public class scr_GameState : MonoBehaviour
         m_pauseBtnAnim.Play("MoveIn");
 
         bHadReviveChance = false;
+        m_IsTrackingTimeAfterRevive = false;
         currentScoreCheck = 0;
         timeStartedPlaying = 0;
         PlayerCharacter = GameObject.FindGameObjectWithTag("Player");
@@ -536,6 +537,7 @@ public class scr_GameState : MonoBehaviour
         // Keeps the meter from draining until the next correct check.
         currentScoreCheck = CurrentScore;
         progressMeterAmount = 1;
+        m_IsTrackingTimeAfterRevive = true;
     }
 
     public void SpawnGameOver()
