@@ -51,7 +51,12 @@ public static partial class Game
 		var game = GamePrefab(levels);
 		var menu = MenuPrefab();
 
-		PlayMode.Scenes["Scene_Splash"] = () => Picture(Make("Splash"), "Logo", "splash logo").transform.parent.gameObject.AddComponent<scr_Splash>();
+		PlayMode.Scenes["Scene_Splash"] = () =>
+		{
+			var splash = Make("Splash");
+			splash.AddComponent<scr_Splash>();
+			Picture(splash, "Logo", "splash logo");
+		};
 		PlayMode.Scenes["Scene_Main"] = () => MainScene(game, menu, roster);
 		PlayMode.Scenes["Scene_Demo"] = () =>
 		{

@@ -55,7 +55,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random s_random = new System.Random();
-		public static float Range(float min, float max) => min + (float)s_random.NextDouble() * (max - min);
+		// both ends included
+		public static float Range(float min, float max) => min + s_random.Next((1 << 24) + 1) / (float)(1 << 24) * (max - min);
 		public static int Range(int min, int max) => max > min ? s_random.Next(min, max) : min;
 	}
 
@@ -73,7 +74,7 @@ namespace UnityEngine
 		public static bool isEditor => true;
 	}
 
-	public enum KeyCode { Space, LeftArrow, RightArrow, Escape, Return }
+	public enum KeyCode { Space, LeftArrow, RightArrow }
 
 	public static class Input
 	{
