@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		// Builders of the scenes, by name, filled by the start.
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-		public static int frameCount;
+		static int frameCount;
 
 		internal static List<GameObject> s_objects = new List<GameObject>();
 		internal static List<Object> s_destroyed = new List<Object>();
