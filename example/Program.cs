@@ -90,8 +90,9 @@ public static partial class Game
 		}
 		if (state && state.Luggage.Count > 5)
 		{
-			Show("belt", string.Join(" | ", state.Luggage.Take(6).Select(bag => bag ? bag.transform.GetChild(0).GetComponent<Image>().sprite.name : "-")));
-			Show("belt", "under the scanner: " + (state.Luggage[5] ? state.Luggage[5].transform.GetChild(0).GetComponent<Image>().sprite.name : "-"));
+			string Item(GameObject bag) => bag ? bag.transform.GetChild(0).GetComponent<Image>().sprite.name : "-";
+			Show("belt", string.Join(" | ", state.Luggage.Take(6).Select(Item)));
+			Show("belt", "under the scanner: " + Item(state.Luggage[5]));
 		}
 		if (state && state.ProgressMeter.activeInHierarchy)
 			Show("meter", Enumerable.Range(0, 14).Count(i => state.ProgressMeter.transform.GetChild(i).gameObject.activeSelf) + "/14 lit");

@@ -146,7 +146,7 @@ namespace UnityEngine
 		internal bool m_awoken, m_enabled, m_started;
 
 		public void StartCoroutine(IEnumerator routine) => PlayMode.StartCoroutine(this, routine);
-		public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)PlayMode.Invoke(this, PlayMode.Find(this, methodName), null));
+		public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)PlayMode.Call(this, methodName));
 
 		internal override void OnWake()
 		{

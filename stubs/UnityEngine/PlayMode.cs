@@ -167,7 +167,8 @@ namespace UnityEngine
 		{
 			var copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var copy = CopyTree(original, copies);
-			foreach (var component in copies.Values.OfType<Component>())
+			// the copies' transforms already hold their own hierarchy
+			foreach (var component in copies.Values.OfType<Component>().Where(c => c is not Transform))
 			{
 				for (var type = component.GetType(); type != typeof(Component); type = type.BaseType)
 				{
