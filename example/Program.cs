@@ -88,7 +88,7 @@ public static partial class Game
 				source.sounded.Clear();
 			}
 		}
-		if (state && state.Luggage.Count > 5)
+		if (state && state.Luggage.Count > 5 && Shown().Contains(state.gameObject))
 		{
 			string Item(GameObject bag) => bag ? bag.transform.GetChild(0).GetComponent<Image>().sprite.name : "-";
 			Show("belt", string.Join(" | ", state.Luggage.Take(6).Select(Item)));
