@@ -232,9 +232,8 @@ public class CharacterDatabase : MonoBehaviour {
 		m_isConditionMet = (scr_PlayerPref_Manager.m_instance.LoadBestScore() >= checkValue);
 	}
 	//Check if the player has played for a given amount of time
-	void TotalTimePlayed(float checkValue)
+	void TotalTimePlayed(int checkValue)
 	{
-		// Declared with a float parameter while the value sent from the unlock loop is an int.
 		m_isConditionMet = (scr_PlayerPref_Manager.m_instance.LoadTotalTimePlayed() >= checkValue);
 	}
 	//Check if the player has opened the app a certain number of times
@@ -337,7 +336,14 @@ public class CharacterDatabase : MonoBehaviour {
 		{
 			m_isConditionMet = true;
 		}
-
+		// Releases the Java references this check made.
+		up.Dispose();
+		currentActivity.Dispose();
+		pm.Dispose();
+		if (launchIntent != null)
+		{
+			launchIntent.Dispose();
+		}
 	}
 
 	void NumberTimes100(int checkValue)

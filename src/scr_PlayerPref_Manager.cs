@@ -48,7 +48,7 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 		System.DateTime d = System.DateTime.Now;
 	
 		//check if we have played this day already, if not then we have played a new day this game session, increase days played in a row!
-		if(PlayerPrefs.GetString("CurrentDay") != (d.DayOfWeek.ToString()))
+		if(LoadLastDayPlayed() != (d - System.DateTime.MinValue).Days)
 		{
 			//play a new day, reset number of new best score in one day
 			SaveNumberOfNewBestScoresInOneDay(0);
@@ -63,18 +63,17 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 			PlayerPrefs.Save();
 
 			//if yesterday was the last day played, then we still have to increase days played in a row!
-			if(System.DateTime.Now.AddDays(-1).Day == LoadLastDayPlayed())
+			if((System.DateTime.Now.AddDays(-1) - System.DateTime.MinValue).Days == LoadLastDayPlayed())
 			{
-				// Reached only when the stored weekday name differs from today's. Only
-				// day-of-month numbers are compared: if yesterday was the 14th, a stored
-				// LastDayPlayed of 14 extends the streak.
+				// Reached only on the first play of a date. Whole dates are compared as day
+				// numbers, so only a play yesterday extends the streak.
 				SaveDaysPlayedInARow(LoadDaysPlayedInARow() + 1);
 			}
 			//we haven't played two days in a row, save is 1
 			else
 			{
 				// Also reached on the very first play, since a missing LastDayPlayed reads as 0
-				// and never equals a day of the month.
+				// and never equals yesterday's day number.
 				SaveDaysPlayedInARow(1);
 			}
 
@@ -87,7 +86,7 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 	public void SaveLastDayPlayed()
 	{
 		//save the last day played in a game without resetting days played in a row
-		PlayerPrefs.SetInt("LastDayPlayed", System.DateTime.Now.Day);
+		PlayerPrefs.SetInt("LastDayPlayed", (System.DateTime.Now - System.DateTime.MinValue).Days);
 
 		//save our day info
 		PlayerPrefs.Save();

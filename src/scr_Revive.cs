@@ -67,8 +67,6 @@ public class scr_Revive : MonoBehaviour
         {
             scr_AudioManager.m_instance.PlaySFX(scr_AudioManager.m_instance.m_uiSelect);
 
-            scr_PlayerPref_Manager.m_instance.SaveNumberOfRevives(scr_PlayerPref_Manager.m_instance.LoadNumberOfRevives() + 1);
-
             var options = new ShowOptions { resultCallback = HandleShowResult };
             // Stops the countdown so the game over screen cannot appear while the ad plays.
             bUpdateSlider = false;
@@ -82,15 +80,19 @@ public class scr_Revive : MonoBehaviour
         {
             case ShowResult.Finished:
                 Debug.Log("The ad was successfully shown");
-                // Only a finished ad revives; the revive canvas is kept after a skip or failure.
+                // Only a finished ad revives and counts; the revive canvas is kept after a skip or failure.
+                scr_PlayerPref_Manager.m_instance.SaveNumberOfRevives(scr_PlayerPref_Manager.m_instance.LoadNumberOfRevives() + 1);
                 scr_GameState.m_instance.Revive();
                 Destroy(this.gameObject);
                 break;
             case ShowResult.Skipped:
                 Debug.Log("the ad was skipped");
+                // The countdown goes on, so the game over screen still comes.
+                bUpdateSlider = true;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("the ad failed");
+                bUpdateSlider = true;
                 break;
         }
     }

@@ -180,11 +180,11 @@ public class GameTests : IDisposable
 		Lose(21);
 		Advertisement.result = ShowResult.Skipped;
 		Assert.Contains("[Revive]", Game.Do("Revive"));
+		Assert.Contains("[Retry]", Game.Do("wait 5.5"));
 		Advertisement.result = ShowResult.Finished;
+		Assert.Contains("[Revive]", Lose(21));
 		Game.Do("Revive");
 		Assert.Contains("[Retry]", Judge(false));
-		Assert.Contains("[Revive]", Lose(21));
-		Assert.Contains("[Retry]", Game.Do("wait 5.5"));
 	}
 
 	[Fact]
@@ -445,8 +445,7 @@ public class GameTests : IDisposable
 		static int Streak(DateTime lastPlayed)
 		{
 			Game.Boot();
-			PlayerPrefs.SetString("CurrentDay", lastPlayed.DayOfWeek.ToString());
-			PlayerPrefs.SetInt("LastDayPlayed", lastPlayed.Day);
+			PlayerPrefs.SetInt("LastDayPlayed", (lastPlayed - DateTime.MinValue).Days);
 			PlayerPrefs.SetInt("DaysPlayedInARow", 3);
 			Game.Do("wait 9.5");
 			Game.Do("Continue");
@@ -455,5 +454,6 @@ public class GameTests : IDisposable
 		Assert.Equal(4, Streak(DateTime.Now.AddDays(-1)));
 		Assert.Equal(1, Streak(DateTime.Now.AddDays(-2)));
 		Assert.Equal(3, Streak(DateTime.Now));
+		Assert.Equal(1, Streak(DateTime.Now.AddDays(-7)));
 	}
 }

@@ -2,9 +2,12 @@
 // its package manager, and a launch intent only for the apps that PHONE_APPS lists (comma-separated). Not a phone.
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className) { }
+
+		// the stand-in holds no Java reference to release
+		public void Dispose() { }
 
 		public T GetStatic<T>(string fieldName) => (T)(object)new AndroidJavaObject(fieldName);
 

@@ -81,8 +81,9 @@ namespace UnityEngine
 			bool received = false;
 			foreach (var component in m_components.ToArray())
 			{
+				// as in Unity, a message reaches a method only when its parameter takes the value's type
 				var method = PlayMode.Find(component, methodName);
-				if (method != null)
+				if (method != null && method.GetParameters().All(parameter => parameter.ParameterType.IsInstanceOfType(value)))
 				{
 					received = true;
 					PlayMode.Invoke(component, method, value);
