@@ -78,8 +78,8 @@ public class scr_GameInstance : MonoBehaviour {
 			Destroy(Character);
 		}
 		//Create the new character
-		Character = (GameObject)Instantiate(characterDatabase.characters[index].character, characterPosition,
-		                                    Quaternion.identity);
+		Character = Instantiate(characterDatabase.characters[index].character, characterPosition,
+		                        Quaternion.identity);
 		//Set its parent to the Scene & set its position
 		Character.transform.SetParent(scr_GameState.m_instance.gameObject.transform, false);
 		// A fixed sibling index sets the character's draw order among the game state's children.

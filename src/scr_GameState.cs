@@ -130,7 +130,7 @@ public class scr_GameState : MonoBehaviour
             // Slots 6 and 7 are the clean and dirty exits that MoveBelt fills from slot 5.
             if (i != 6 && i != 7)
             {
-                var tempObject = (GameObject)Instantiate(LuggageObject);
+                var tempObject = Instantiate(LuggageObject);
                 tempObject.transform.SetParent(LuggageHolder.transform, false);
                 tempObject.transform.position = LuggageSlots[i].transform.position;
 
@@ -422,7 +422,7 @@ public class scr_GameState : MonoBehaviour
         if (ReadyBags.Count <= 0)
         {
             Debug.Log("spawning new bag");
-            newBag = (GameObject)Instantiate(LuggageObject);
+            newBag = Instantiate(LuggageObject);
             newBag.transform.SetParent(LuggageHolder.transform, false);
         }
         else
