@@ -130,24 +130,24 @@ public class scr_GameState : MonoBehaviour
             // Slots 6 and 7 are the clean and dirty exits that MoveBelt fills from slot 5.
             if (i != 6 && i != 7)
             {
-                var tempObject = Instantiate(LuggageObject);
-                tempObject.transform.SetParent(LuggageHolder.transform, false);
-                tempObject.transform.position = LuggageSlots[i].transform.position;
+                var newBag = Instantiate(LuggageObject);
+                newBag.transform.SetParent(LuggageHolder.transform, false);
+                newBag.transform.position = LuggageSlots[i].transform.position;
 
-                tempObject.GetComponent<scr_Luggage>().Initialize(IsLuggageClean());
+                newBag.GetComponent<scr_Luggage>().Initialize(IsLuggageClean());
 
                 // Bags in 8 and 9 stay out of Luggage so MoveBelt never moves them; they only wait
                 // to be reused.
                 if (i != 8 && i != 9)
                 {
-                    Luggage[i] = tempObject;
+                    Luggage[i] = newBag;
                 }
 
                 // The streak counters follow only bags on the scanned part of the belt, so the
                 // first spawned bag continues a real streak.
                 if (i <= 5)
                 {
-                    if(tempObject.GetComponent<scr_Luggage>().bIsClean)
+                    if(newBag.GetComponent<scr_Luggage>().bIsClean)
                     {
                         m_currentGoods++;
                         m_currentBads = 0;
@@ -158,12 +158,12 @@ public class scr_GameState : MonoBehaviour
                         m_currentGoods = 0;
                     }
 
-                    tempObject.GetComponent<scr_Luggage>().bIsBeingScanned = true;
+                    newBag.GetComponent<scr_Luggage>().bIsBeingScanned = true;
                 }
                 else
                 {
-                    tempObject.GetComponent<scr_Luggage>().bIsBeingScanned = false;
-                    ReadyBags.Add(tempObject);
+                    newBag.GetComponent<scr_Luggage>().bIsBeingScanned = false;
+                    ReadyBags.Add(newBag);
                 }
             }
         }
@@ -275,10 +275,10 @@ public class scr_GameState : MonoBehaviour
     void UpdateMeterDisplay()
     {
         // The meter is drawn as 14 segments; 0.5 rounds to 7 lit children.
-        int tempInt = Mathf.RoundToInt(14 * progressMeterAmount);
+        int litSegments = Mathf.RoundToInt(14 * progressMeterAmount);
         for (int i = 0; i < ProgressMeter.transform.childCount; i++)
         {
-            if (i < tempInt)
+            if (i < litSegments)
                 ProgressMeter.transform.GetChild(i).gameObject.SetActive(true);
             else
                 ProgressMeter.transform.GetChild(i).gameObject.SetActive(false);
@@ -370,8 +370,7 @@ public class scr_GameState : MonoBehaviour
         {
             if (Luggage[i] != null)
             {
-                scr_Luggage tempScript = null;
-                tempScript = Luggage[i].GetComponent<scr_Luggage>();
+                scr_Luggage bag = Luggage[i].GetComponent<scr_Luggage>();
 
                 // Bags already in the recycle slots are released from the belt array; they stay
                 // referenced by ReadyBags.
@@ -382,33 +381,33 @@ public class scr_GameState : MonoBehaviour
                 else if(i == 7 || i == 6)
                 {
                     ReadyBags.Add(Luggage[i]);
-                    tempScript.targetPos = LuggageSlots[i + 2];
-                    tempScript.bMoveToTarget = true;
-                    tempScript.bIsBeingScanned = false;
+                    bag.targetPos = LuggageSlots[i + 2];
+                    bag.bMoveToTarget = true;
+                    bag.bIsBeingScanned = false;
                     Luggage[i] = null;
                 }
                 else if(i == 5)
                 {
-                    if(tempScript.bIsClean)
+                    if(bag.bIsClean)
                     {
                         Luggage[6] = Luggage[i];
-                        tempScript.targetPos = LuggageSlots[6];
+                        bag.targetPos = LuggageSlots[6];
                     }
                     else
                     {
                         Luggage[7] = Luggage[i];
-                        tempScript.targetPos = LuggageSlots[7];
+                        bag.targetPos = LuggageSlots[7];
                     }
-                    tempScript.bMoveToTarget = true;
-                    tempScript.bIsBeingScanned = false;
+                    bag.bMoveToTarget = true;
+                    bag.bIsBeingScanned = false;
                     Luggage[i] = null;
                 }
                 else if (i < 5)
                 {
-                    tempScript.targetPos = LuggageSlots[i + 1];
-                    tempScript.bMoveToTarget = true;
+                    bag.targetPos = LuggageSlots[i + 1];
+                    bag.bMoveToTarget = true;
                     Luggage[i + 1] = Luggage[i];
-                    tempScript.bIsBeingScanned = true;
+                    bag.bIsBeingScanned = true;
                     Luggage[i] = null;
                 }
             }

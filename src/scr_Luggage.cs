@@ -25,17 +25,14 @@ public class scr_Luggage : MonoBehaviour
         bIsClean = _bIsClean;
         // The first child must hold an Image; it shows the item inside the bag.
         itemImage = this.gameObject.transform.GetChild(0).GetComponent<Image>();
-        int tempInt = 0;
 
         if (bIsClean)
         {
-            tempInt = Random.Range(0, CleanItems.Length);
-            itemImage.sprite = CleanItems[tempInt];
+            itemImage.sprite = CleanItems[Random.Range(0, CleanItems.Length)];
         }
         else
         {
-            tempInt = Random.Range(0, DirtyItems.Length);
-            itemImage.sprite = DirtyItems[tempInt];
+            itemImage.sprite = DirtyItems[Random.Range(0, DirtyItems.Length)];
         }
     }
 

@@ -69,8 +69,7 @@ public class scr_MainMenu : MonoBehaviour
         m_tickerAnim.Play("TickerLeave");
         scr_AudioManager.m_instance.PlaySFX(scr_AudioManager.m_instance.m_uiSelect);
         // Looks up the game state instead of using its singleton field.
-        scr_GameState tempState = FindObjectOfType<scr_GameState>();
-        tempState.StartGame();
+        FindObjectOfType<scr_GameState>().StartGame();
     }
 
     public void ShopButton()
