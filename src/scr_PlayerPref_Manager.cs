@@ -103,11 +103,11 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 	}
 
 	//saves the relevant character unlocked data
-	public void SaveCharacterUnlocked(int characterindex, bool bIsUnlocked)
+	public void SaveCharacterUnlocked(int characterID, bool bIsUnlocked)
 	{
 		// One key per character, storing 1 or 0. LoadIsCharacterUnlocked treats a missing key as
 		// locked.
-		PlayerPrefs.SetInt("CharacterUnlocked_" + characterindex, bIsUnlocked ? 1 : 0);
+		PlayerPrefs.SetInt("CharacterUnlocked_" + characterID, bIsUnlocked ? 1 : 0);
 		
 		PlayerPrefs.Save();
 	}
@@ -139,9 +139,9 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 	}
 	
 	//saves the number of times we ressurected
-	public void SaveNumberOfRevives(int numberOfRetries)
+	public void SaveNumberOfRevives(int numberOfRevives)
 	{
-		PlayerPrefs.SetInt("NumberOfRevives", numberOfRetries);
+		PlayerPrefs.SetInt("NumberOfRevives", numberOfRevives);
 
 		PlayerPrefs.Save();
 	}
@@ -296,10 +296,10 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 	}
 	
 	//loads the releveant character unlocked data - used in character database
-	public bool LoadIsCharacterUnlocked(int characterIndex)
+	public bool LoadIsCharacterUnlocked(int characterID)
 	{
 		// Anything other than a stored 1, including a missing key, counts as locked.
-		return PlayerPrefs.GetInt("CharacterUnlocked_" + characterIndex, 0) == 1 ? true : false;
+		return PlayerPrefs.GetInt("CharacterUnlocked_" + characterID, 0) == 1 ? true : false;
 	}
 
 	//loads the current exact score value
