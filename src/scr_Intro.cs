@@ -35,8 +35,8 @@ public class scr_Intro : MonoBehaviour
 		//represents the number of time we've opened the game
 		scr_PlayerPref_Manager.m_instance.SaveTimesOpenedGame(1);
 
-		// Runs after the open count and on every button press; streaks change only when the
-		// weekday changes.
+		// Runs after the open count and on every button press; streaks change only on the first
+		// play of a new date.
 		scr_PlayerPref_Manager.m_instance.SaveDaysOfWeekPlayed();
 
 		//reset the game manager script to clean the score and levels and have new data start saving from new gamecycle reset point

@@ -238,7 +238,7 @@ public class scr_PlayerPref_Manager : MonoBehaviour
 	//save the number of times we have exceeded new best score in one day
 	public void SaveNumberOfNewBestScoresInOneDay(int numberOfNewBestScoresInOneDay)
 	{
-		// SaveDaysOfWeekPlayed resets this to 0 whenever the weekday changes.
+		// SaveDaysOfWeekPlayed resets this to 0 on the first play of a new date.
 		PlayerPrefs.SetInt("NumberOfNewBestScoresInOneDay", numberOfNewBestScoresInOneDay);
 
 		PlayerPrefs.Save();
