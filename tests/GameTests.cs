@@ -19,7 +19,7 @@ public class GameTests : IDisposable
 		Console.SetOut(m_log);
 	}
 
-	// no job logs an exception
+	// a test fails if anything logged an error
 	public void Dispose()
 	{
 		File.Delete(m_prefs);
